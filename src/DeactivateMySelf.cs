@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class DeactivateMySelf : MonoBehaviour {
+
+    public float TimeToDeactivate;
+    private void OnEnable()
+    {
+        // Each enable schedules one deactivation TimeToDeactivate seconds later.
+        Invoke("DeactivateMyselv",TimeToDeactivate );
+    }
+
+    void DeactivateMyselv()
+    {
+        gameObject.SetActive(false);
+    }
+}
