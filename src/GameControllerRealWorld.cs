@@ -142,6 +142,7 @@ public class GameControllerRealWorld : MonoBehaviour {
     void Enter_Gameplay()
     {
         NotificationCenter.DefaultCenter.PostNotification(this, "RealWorld_Gameplay");
+        NotificationCenter.DefaultCenter.PostNotification(this, "PlayerCompleteTutorial");
         GameplayScene.SetActive(true);
     }
 

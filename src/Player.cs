@@ -173,6 +173,15 @@ public class Player : MonoBehaviour
         {
             ChangeToState(PlayerMode.Idle);
         }
+        // Y lets the guest at the front in, N turns it away.
+        if (Input.GetKeyDown(KeyCode.Y))
+        {
+            NotificationCenter.DefaultCenter.PostNotification(this, "Player_Yes");
+        }
+        if (Input.GetKeyDown(KeyCode.N))
+        {
+            NotificationCenter.DefaultCenter.PostNotification(this, "Player_No");
+        }
 
         switch (currentPlayerMode)
         {

@@ -38,6 +38,107 @@ public class ClubTests : SceneTest
         Assert.True(guests[1].transform.position == queue.transform.GetChild(0).position);
         Assert.Equal(5, Line().Count);
     }
+
+    static string Text(string name) => Host.Find<UnityEngine.UI.Text>().Single(t => t.name == name).text;
+
+    /// <summary>Lets the front guest in or turns it away with the given bad points, once it stands in view.</summary>
+    static void Judge(string key, int badPoints)
+    {
+        Club.Wait(3.5f);
+        Line()[0].BadPoints = badPoints;
+        Club.Command(key);
+    }
+
+    [Fact]
+    public void APartyNightMovesTheScoreByTheGuestsAndEndsInTheGoodEnding()
+    {
+        Club.Command("wait 3.2");
+        PartyManager party = Host.Find<PartyManager>().Single();
+        Assert.Equal(PartyManager.PartyState.PartyIsOn, party.currentState);
+        var first = Line()[0];
+
+        Judge("y", 0);
+        Assert.Contains("GameplayScreen, PartyGood, PartyIsOn, GoodGuestIn", Club.Screen());
+        Assert.True(first.GetComponent<PersonBehive>().StamInTheFaceMark.activeSelf);
+        Club.Wait(1.2f);
+        Assert.Equal("Entrance", first.TargetName);
+        Judge("y", 3);
+        Assert.Equal(0.75f, party.PartyScore, 3);
+        Judge("n", 2);
+        Assert.Equal(0.9f, party.PartyScore, 3);
+        Assert.Equal("1", Text("Good guests"));
+        Assert.Equal("1", Text("Bad guests"));
+        Assert.Contains("Score 0.90 | Salary 0.90", Club.Screen());
+
+        Club.Wait(50 - Time.timeSinceLevelLoad);
+        Assert.Contains("Clock 0.83 |", Club.Screen());
+        Club.Wait(5);
+        Assert.Contains("PartyIsEnding", Club.Screen());
+        Assert.Contains("Clock 0.92 #FF0000", Club.Screen());
+        Club.Wait(8);
+        Assert.Contains("PartyOverGood, PartyIsEnding, CameraFadeOut", Club.Screen());
+        Club.Wait(5);
+        Assert.Equal("GameOver_GoodEnding", Host.loadedScene);
+        Assert.Equal(new[] { 2, 1, 10 }, new[] { "TotalPeopleLetIn", "BadPeoplePermited", "TotalEarnings" }.Select(k => PlayerPrefs.GetInt(k)));
+    }
+
+    [Fact]
+    public void TheScoreFollowsTheCrowdAndTheGuestsBadnessBothWays()
+    {
+        Club.Command("wait 3.2");
+        PartyManager party = Host.Find<PartyManager>().Single();
+        party.IdealNumberOfPeopleInside = 1;
+        var scores = new List<float>();
+        foreach (var (key, badPoints) in new[] { ("n", 0), ("y", 5), ("n", 4), ("y", 0), ("n", 0) })
+        {
+            Judge(key, badPoints);
+            scores.Add(party.PartyScore);
+            Assert.Equal(party.PartyScore < 0.7f, party.PartyScene_Bad.activeSelf && !party.PartyScene_Good.activeSelf);
+        }
+        Assert.Equal(new[] { 0.85f, 0.4f, 0.8f, 0.9f, 0.85f }, scores.Select(f => (float)System.Math.Round(f, 3)));
+    }
+
+    [Fact]
+    public void TheEndingShowsTheTotalsKeepsTheBestAndEscapeReturnsToTheClub()
+    {
+        PlayerPrefs.SetInt("TotalPeopleLetIn", 4);
+        PlayerPrefs.SetInt("BadPeoplePermited", 1);
+        PlayerPrefs.SetInt("TotalEarnings", 30);
+        Host.Load("GameOver_BadEnding");
+        Club.Wait(0.1f);
+        Assert.Equal(new[] { "4", "1", "30", "30" }, new[] { "People let in", "Bad people let in", "Earnings", "Best earnings ever" }.Select(Text));
+
+        PlayerPrefs.SetInt("TotalEarnings", 10);
+        Host.Load("GameOver_GoodEnding");
+        Club.Wait(0.1f);
+        Assert.Equal("10", Text("Earnings"));
+        Assert.Equal("30", Text("Best earnings ever"));
+
+        Club.Command("esc");
+        Assert.Equal("Club", Host.loadedScene);
+    }
+
+    [Fact]
+    public void TheDoorOpensForEachGuestStaysOpenAfterAGoodEndAndBlowsUpAfterABadOne()
+    {
+        Judge("y", 0);
+        Club.Wait(1.5f);
+        Assert.Equal(new[] { "sound door creak", "mix door open", "Door DoorOpen", "sound happy music" }, Host.Played.SkipWhile(p => p != "sound door creak").Take(4));
+        Club.Wait(2);
+        Assert.Contains("Door DoorClose", Host.Played);
+
+        Host.Find<PartyManager>().Single().PartyScore = 0;
+        Club.Wait(0.1f);
+        Assert.Contains("PartyOverBad", Club.Screen());
+        string seen = Club.Command("look door");
+        Assert.Contains("DoorExplosion", seen);
+        Assert.Contains("sound boom, Door DoorExplode", seen);
+
+        Host.Load("Club");
+        Club.Wait(64);
+        Assert.Equal("DoorStayOpen", Host.Find<DoorEnter>().Single().GetComponent<Animator>().state);
+        Assert.False(Host.Find<DoorEnter>().Single().GetComponent<Collider>().enabled);
+    }
 }
 
 public class Listener : MonoBehaviour
