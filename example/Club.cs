@@ -166,6 +166,10 @@ public static class Club
         player.theTerminatorView = Shown("TerminatorView", View);
         player.SayYesItem = Shown("SayYesItem", View);
         player.WeaponList = new GameObject[0];
+        Material[] skeleton = Materials(5, 0);
+        skeleton[2].color = new Color(0.9f, 0.7f, 0.6f);
+        Make("Skeleton body", View).AddComponent<Renderer>().materials = skeleton;
+        View.FindChild("Skeleton body").gameObject.AddComponent<AffectedByXRay>();
 
         GameObject line = Make("Line");
         line.AddComponent<LinePointGizmo>();
@@ -294,6 +298,11 @@ public static class Club
             {
                 lines.Add("front guest: " + Describe(person.gameObject));
             }
+        }
+        foreach (AffectedByXRay body in Host.Find<AffectedByXRay>())
+        {
+            Material[] materials = body.GetComponent<Renderer>().materials;
+            lines.Add(body.name + ": " + (materials[0].color.a > 0 ? "x-ray: skeleton, " : "") + string.Join("/", materials.Skip(1).Select(m => m.color)));
         }
         int walkers = Host.Find<PersonManager>().Count(p => p.personType == PersonManager.PersonType.Pedestrian);
         if (walkers > 0)

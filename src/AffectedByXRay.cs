@@ -24,6 +24,12 @@ public class AffectedByXRay : MonoBehaviour {
         //Find all the shaders
         DefaultSkeletonShader = Shader.Find("Legacy Shaders/Transparent/Cutout/Diffuse");
         ActiveSkeeltonShader = Shader.Find("Toon/Basic");
+        //Material 0 is the skeleton, 1 to 4 the body, whose colours come back after the x-ray
+        MaterialList = GetComponent<Renderer>().materials;
+        for (int i = 0; i < 4; i++)
+        {
+            BodyMats[i] = MaterialList[i + 1].color;
+        }
 	}
 
     private void XRaySwich()

@@ -101,9 +101,6 @@ public class PersonGenerator : MonoBehaviour
             // repeated picks of the same child are counted once.
             int R = Random.Range(1, MaxBadItems + 1);
             GameObject BadItemStorage = transform.FindChild("hidden_stuff").gameObject;
-            // Resets the score here, so any point AddRandomClothing gave for a visible bad item is
-            // dropped when hidden items are rolled.
-            GetComponent<PersonManager>().BadPoints = 0;
             for (int i = 0; i < R; i++)
             {
                 int R2 = Random.Range(0, BadItemStorage.transform.childCount);
@@ -252,6 +249,13 @@ public class PersonGenerator : MonoBehaviour
         // R and R2 are computed but not read below.
         float R = (inSkeletonView) ? 1f : 0f;
         float R2 = (inSkeletonView) ? 0.1f : 1f;
+        // Only the colours of the last pass into x-ray are kept, so a person made anew during the
+        // x-ray gets its own colours back.
+        if (inSkeletonView)
+        {
+            MatBackUp.Clear();
+        }
+        int saved = 0;
         for (int i = 0; i < allbody.Length; i++)
         {
             if (inSkeletonView)
@@ -259,8 +263,8 @@ public class PersonGenerator : MonoBehaviour
                 Material[] MatHolder = allbody[i].materials;
                 for (int j = 0; j < MatHolder.Length; j++)
                 {
-                    // Saves colours in renderer then material order; the restore branch reads this
-                    // list back by index.
+                    // Saves colours in renderer then material order; the restore branch reads them
+                    // back in the same order.
                     MatBackUp.Add(MatHolder[j].color);
                     MatHolder[j].color = Color.black;
                 }
@@ -270,14 +274,7 @@ public class PersonGenerator : MonoBehaviour
                 Material[] MatHolder = allbody[i].materials;
                 for (int j = 0; j < MatHolder.Length; j++)
                 {
-                    if (MatHolder.Length > 1)
-                    {
-                        MatHolder[j].color = MatBackUp[((i + 1) * j)];
-                    }
-                    else
-                    {
-                        MatHolder[j].color = MatBackUp[((i + 1) * (j + 1))];
-                    }
+                    MatHolder[j].color = MatBackUp[saved++];
                 }
             }
         }

@@ -330,11 +330,10 @@ public class Player : MonoBehaviour
         if (BatteryIsDead == false)
         {
             counter += Time.deltaTime;
-            // The fill image shows the value before the deduction, so it lags one step behind.
             if (counter > 10)
             {
-                HeadsetBatteryImage.fillAmount = HeadsetBattery;
                 HeadsetBattery -= EnergyUseBy10Second;
+                HeadsetBatteryImage.fillAmount = HeadsetBattery;
                 counter = 0;
             }
             if (HeadsetBattery < 0.3)

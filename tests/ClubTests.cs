@@ -98,6 +98,68 @@ public class ClubTests : SceneTest
         Assert.Equal(new[] { 0.85f, 0.4f, 0.8f, 0.9f, 0.85f }, scores.Select(f => (float)System.Math.Round(f, 3)));
     }
 
+    /// <summary>The colours of a guest's clothes and body, in renderer and material order.</summary>
+    static List<Color> Colours(PersonManager guest) => guest.transform.FindChild("Clothes").GetComponentsInChildren<SkinnedMeshRenderer>()
+        .SelectMany(r => r.materials).Concat(guest.transform.FindChild("person").GetComponent<Renderer>().materials.Skip(1)).Select(m => m.color).ToList();
+
+    static bool InXRay(PersonManager guest) => guest.transform.FindChild("person").GetComponent<Renderer>().material.color.a == 1;
+
+    [Fact]
+    public void TheHeadsetShowsSkeletonsAndHiddenItemsAndItsBatteryRunsDown()
+    {
+        Club.Wait(0.2f);
+        var guests = Line();
+        var colours = guests.Select(Colours).ToList();
+        string seen = Club.Command("x");
+        Assert.Contains("TerminatorView, CameraFilters", seen);
+        Assert.Matches("front guest: skin #000000, body #000000/#000000/#000000/#000000;.*x-ray: skeleton; hidden_stuff [A-Z]", seen);
+        Assert.Contains("Skeleton body: x-ray: skeleton, #000000/#000000/#000000/#000000", seen);
+        Assert.All(guests, g => Assert.True(InXRay(g) && Colours(g).All(c => c.ToString() == "#000000")));
+        Assert.DoesNotContain("x-ray:", Club.Command("r"));
+        Assert.Equal(colours, guests.Select(Colours));
+
+        Player player = Host.Find<Player>().Single();
+        player.EnergyUseBy10Second = 0.4f;
+        Club.Command("x");
+        Club.Wait(10.1f);
+        Assert.Contains("Battery 0.60" + System.Environment.NewLine, Club.Screen());
+        Club.Wait(10);
+        Assert.Contains("Battery 0.20 #FF0000", Club.Screen());
+        Assert.True(player.LowBatteryIcon.activeSelf);
+        Club.Wait(10);
+        Assert.Equal(Player.PlayerMode.Idle, player.currentPlayerMode);
+        Assert.Equal(colours, guests.Select(Colours));
+        Club.Command("r");
+        seen = Club.Command("x");
+        Assert.Contains("NoBatteryIcon", seen);
+        Assert.DoesNotContain("TerminatorView", seen);
+        Assert.All(guests, g => Assert.False(InXRay(g)));
+    }
+
+    [Fact]
+    public void GuestsAreMadeAnewWithBadPointsFromWhatTheyCarryAndSFlipsTheXRay()
+    {
+        Club.Wait(0.2f);
+        for (int i = 0; i < 10; i++)
+        {
+            Club.Command("space");
+            foreach (PersonManager guest in Line())
+            {
+                int Worn(string group) => guest.GetComponentsInChildren<Transform>().Count(t => t.parent && t.parent.name == group);
+                Assert.Equal(Worn("visible_stuff") + Worn("hidden_stuff") - Worn("Good_stuff"), guest.BadPoints);
+                Assert.Equal(3, Worn("Shirt") + Worn("Pants") + Worn("Eyes"));
+            }
+        }
+
+        var old = Line().SelectMany(Colours).ToList();
+        Club.Command("s");
+        Club.Command("space");
+        Assert.All(Line(), g => Assert.True(InXRay(g) && Colours(g).All(c => c.ToString() == "#000000")));
+        Club.Command("s");
+        Assert.All(Line(), g => Assert.False(InXRay(g)));
+        Assert.Empty(Line().SelectMany(Colours).Intersect(old));
+    }
+
     [Fact]
     public void TheEndingShowsTheTotalsKeepsTheBestAndEscapeReturnsToTheClub()
     {
