@@ -29,7 +29,7 @@ public static class Club
     {
         GameObject g = new GameObject(name);
         g.transform.parent = parent;
-        g.transform.position = new Vector3(x, 0, z);
+        g.transform.position = (parent == null ? Vector3.zero : parent.position) + new Vector3(x, 0, z);
         g.SetActive(active);
         if (show)
         {
@@ -129,6 +129,13 @@ public static class Club
         behive.LeaveSoundList = Clips("whatever");
         behive.HitSoundList = Clips("ouch");
 
+        GameObject sneaky = Make("Sneaky guest", prefabs);
+        sneaky.tag = "SneakyPerson";
+        Box(sneaky, 1, 2, 1, false);
+        sneaky.AddComponent<Animator>();
+        sneaky.AddComponent<AudioSource>();
+        sneaky.AddComponent<PersonManager>().HitByPlayerSound = Clips("ouch");
+
         GameObject walker = Make("Walker", prefabs);
         walker.AddComponent<PersonManager>();
 
@@ -165,7 +172,12 @@ public static class Club
         Box(view, 1.5f, 2, 1.5f, true);
         player.theTerminatorView = Shown("TerminatorView", View);
         player.SayYesItem = Shown("SayYesItem", View);
-        player.WeaponList = new GameObject[0];
+        player.WeaponList = new[] { Shown("Taser", View), Shown("Baton", View) };
+        foreach (GameObject weapon in player.WeaponList)
+        {
+            weapon.tag = "Weapon";
+            Box(weapon, 1, 1, 1, true);
+        }
         Material[] skeleton = Materials(5, 0);
         skeleton[2].color = new Color(0.9f, 0.7f, 0.6f);
         Make("Skeleton body", View).AddComponent<Renderer>().materials = skeleton;
@@ -183,6 +195,15 @@ public static class Club
         queue.PersonPrefab = guest;
         queue.thePlayer = guard.transform;
         partyManager.queueManager = queue;
+        queue.SneakyPersonPrefab = sneaky;
+        queue.SneakyPath = Make("SneakyPath").transform;
+        queue.SneakyPath.gameObject.AddComponent<LinePointGizmo>();
+        for (int i = 0; i < 4; i++)
+        {
+            Make("Point" + i, queue.SneakyPath, 16 - 8 * i, -3);
+        }
+        queue.TimeBetweenSneakyPersons = 15;
+        queue.SneakyStopTime = 8;
 
         GameObject door = Make("Door", x: -2, z: 5.5f);
         DoorEnter doorEnter = door.AddComponent<DoorEnter>();
@@ -303,6 +324,10 @@ public static class Club
         {
             Material[] materials = body.GetComponent<Renderer>().materials;
             lines.Add(body.name + ": " + (materials[0].color.a > 0 ? "x-ray: skeleton, " : "") + string.Join("/", materials.Skip(1).Select(m => m.color)));
+        }
+        foreach (PersonManager person in Host.Find<PersonManager>().Where(p => p.personType == PersonManager.PersonType.Sneaky))
+        {
+            lines.Add($"sneaky guest at {person.transform.position}, HP {person.HP}");
         }
         int walkers = Host.Find<PersonManager>().Count(p => p.personType == PersonManager.PersonType.Pedestrian);
         if (walkers > 0)

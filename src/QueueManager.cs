@@ -11,6 +11,19 @@ public class QueueManager : MonoBehaviour
 
 	public Transform thePlayer;
 
+	public GameObject SneakyPersonPrefab;
+
+	/// <summary>
+	/// Its children are the waypoints of the side path that sneaky guests walk.
+	/// </summary>
+	public Transform SneakyPath;
+
+	public float TimeBetweenSneakyPersons;
+
+	public float SneakyStopTime;
+
+	private float counter;
+
 	private List<PersonManager> PersonsInLine = new List<PersonManager>();
 
 	// Use this for initialization
@@ -35,6 +48,34 @@ public class QueueManager : MonoBehaviour
 		PM.MoveTo(PlacePosition, place);
 
 		return PM;
+	}
+
+	// Update is called once per frame
+	private void Update()
+	{
+		counter += Time.deltaTime;
+
+		if(counter > TimeBetweenSneakyPersons)
+		{
+			SendSneakyPerson();
+			counter = 0;
+		}
+	}
+
+	/// <summary>
+	/// A sneaky guest starts at the path's first point and stops at each of the others.
+	/// </summary>
+	private void SendSneakyPerson()
+	{
+		PersonManager PM = (Instantiate(SneakyPersonPrefab, SneakyPath.GetChild(0).position, Quaternion.identity) as GameObject).GetComponent<PersonManager>();
+
+		PM.personType = PersonManager.PersonType.Sneaky;
+		for(int i = 0; i < SneakyPath.childCount; i++)
+		{
+			PM.SneakyPaths.Add(SneakyPath.GetChild(i).position);
+		}
+		PM.isStopping = true;
+		PM.HowLongItStopsFor = SneakyStopTime;
 	}
 
 	/// <summary>

@@ -161,6 +161,33 @@ public class ClubTests : SceneTest
     }
 
     [Fact]
+    public void ASneakyGuestWalksThePathAndThreeHitsSendItBackAndAway()
+    {
+        Club.Wait(15.2f);
+        QueueManager queue = Host.Find<QueueManager>().Single();
+        PersonManager sneaky = Host.Find<PersonManager>().Single(p => p.personType == PersonManager.PersonType.Sneaky);
+        Assert.Equal(Enumerable.Range(0, 4).Select(i => queue.SneakyPath.GetChild(i).position), sneaky.SneakyPaths.Cast<Vector3>());
+        Club.Wait(1.8f);
+        Assert.True(sneaky.transform.position == queue.SneakyPath.GetChild(1).position);
+        Assert.Equal("Stop", sneaky.GetComponent<Animator>().state);
+
+        Player player = Host.Find<Player>().Single();
+        for (int hit = 1; hit <= 3; hit++)
+        {
+            Assert.Contains("SeeSneakyEffect", Club.Command("look path"));
+            Assert.Equal(Player.PlayerMode.Attack, player.currentPlayerMode);
+            Club.Wait(1.1f);
+            Assert.Single(player.WeaponList, w => w.activeSelf);
+            Assert.Equal(System.Math.Max(0, 100 - 35 * hit), sneaky.HP);
+            Club.Wait(0.5f);
+            Club.Command("look sky");
+        }
+        Assert.Equal("RunAway", sneaky.GetComponent<Animator>().state);
+        Club.Wait(6);
+        Assert.False(sneaky);
+    }
+
+    [Fact]
     public void TheEndingShowsTheTotalsKeepsTheBestAndEscapeReturnsToTheClub()
     {
         PlayerPrefs.SetInt("TotalPeopleLetIn", 4);
