@@ -50,10 +50,7 @@ public class NotificationCenter : MonoBehaviour
 
 		foreach(Component observer in observers[name].ToArray())
 		{
-			if(observer)
-			{
-				observer.SendMessage(name, SendMessageOptions.DontRequireReceiver);
-			}
+			observer.SendMessage(name, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

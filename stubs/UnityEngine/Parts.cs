@@ -51,11 +51,7 @@ namespace UnityEngine
     {
         public Material[] materials = { new Material() };
 
-        public Material material
-        {
-            get => materials[0];
-            set => materials[0] = value;
-        }
+        public Material material => materials[0];
     }
 
     public class SkinnedMeshRenderer : Renderer
@@ -100,15 +96,11 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying;
+        public void Play() => Host.Played.Add(name + " particles");
 
-        public void Play()
+        public void Stop()
         {
-            isPlaying = true;
-            Host.Played.Add(name + " particles");
         }
-
-        public void Stop() => isPlaying = false;
     }
 
     public class Collider : Component
@@ -123,7 +115,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Transform transform => collider.transform;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public class Rigidbody : Component
