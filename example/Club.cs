@@ -63,6 +63,18 @@ public static class Club
         }
     }
 
+    /// <summary>A person that walks, plays its animations and sounds, and can be seen and hit.</summary>
+    static GameObject Person(string name, string tag, Transform parent)
+    {
+        GameObject person = Make(name, parent);
+        person.tag = tag;
+        Box(person, 1, 2, 1, false);
+        person.AddComponent<Animator>();
+        person.AddComponent<AudioSource>();
+        person.AddComponent<PersonManager>().HitByPlayerSound = Clips("ouch");
+        return person;
+    }
+
     static void BuildClub()
     {
         shown.Clear();
@@ -103,12 +115,7 @@ public static class Club
         partyManager.PartyIsEndingEffect = Shown("PartyIsEnding", party.transform);
 
         Transform prefabs = Make("Prefabs", active: false).transform;
-        GameObject guest = Make("Guest", prefabs);
-        guest.tag = "Person";
-        Box(guest, 1, 2, 1, false);
-        guest.AddComponent<Animator>();
-        guest.AddComponent<AudioSource>();
-        guest.AddComponent<PersonManager>().HitByPlayerSound = Clips("ouch");
+        GameObject guest = Person("Guest", "Person", prefabs);
         Make("person", guest.transform).AddComponent<Renderer>().materials = Materials(5, 0);
         Transform clothes = Make("Clothes", guest.transform).transform;
         Items<SkinnedMeshRenderer>(clothes, "Shirt", "Tee", "Hoodie");
@@ -129,12 +136,7 @@ public static class Club
         behive.LeaveSoundList = Clips("whatever");
         behive.HitSoundList = Clips("ouch");
 
-        GameObject sneaky = Make("Sneaky guest", prefabs);
-        sneaky.tag = "SneakyPerson";
-        Box(sneaky, 1, 2, 1, false);
-        sneaky.AddComponent<Animator>();
-        sneaky.AddComponent<AudioSource>();
-        sneaky.AddComponent<PersonManager>().HitByPlayerSound = Clips("ouch");
+        GameObject sneaky = Person("Sneaky guest", "SneakyPerson", prefabs);
 
         GameObject walker = Make("Walker", prefabs);
         walker.AddComponent<PersonManager>();
