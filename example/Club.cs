@@ -135,8 +135,20 @@ public static class Club
         behive.StampedSoundList = Clips("thanks");
         behive.LeaveSoundList = Clips("whatever");
         behive.HitSoundList = Clips("ouch");
+        // The clips' events: a mood's sound, and a restless animation's sigh.
+        Animator moods = guest.GetComponent<Animator>();
+        foreach (string mood in new[] { "Hit", "Leave", "Stamped" })
+        {
+            moods.events.Add((mood, "AnimationPlaySound", mood));
+        }
+        foreach (string restless in behive.UnpatientAnimationList)
+        {
+            moods.events.Add((restless, "AnimationPlaySound", "Unpatient"));
+        }
 
         GameObject sneaky = Person("Sneaky guest", "SneakyPerson", prefabs);
+        // A weapon's contact: a trigger for the sneaky guest, a collision for a guest in line.
+        sneaky.GetComponent<Collider>().isTrigger = true;
 
         GameObject walker = Make("Walker", prefabs);
         walker.AddComponent<PersonManager>();
@@ -178,7 +190,7 @@ public static class Club
         foreach (GameObject weapon in player.WeaponList)
         {
             weapon.tag = "Weapon";
-            Box(weapon, 1, 1, 1, true);
+            Box(weapon, 1, 1, 1, false);
         }
         Material[] skeleton = Materials(5, 0);
         skeleton[2].color = new Color(0.9f, 0.7f, 0.6f);
@@ -209,7 +221,7 @@ public static class Club
 
         GameObject door = Make("Door", x: -2, z: 5.5f);
         DoorEnter doorEnter = door.AddComponent<DoorEnter>();
-        door.AddComponent<Animator>();
+        door.AddComponent<Animator>().events.Add(("DoorClose", "DoorIsCLose", null));
         door.AddComponent<AudioSource>();
         Box(door, 1.5f, 3, 1.5f, true);
         doorEnter.DoorOpenSound = Clips("door creak");

@@ -171,6 +171,17 @@ public class ClubTests : SceneTest
         Assert.True(sneaky.transform.position == queue.SneakyPath.GetChild(1).position);
         Assert.Equal("Stop", sneaky.GetComponent<Animator>().state);
 
+        // A weapon that shows once the guard looks away lands on the front guest.
+        PersonBehive front = Line()[0].GetComponent<PersonBehive>();
+        Club.Command("look path");
+        Club.Wait(0.5f);
+        Club.Command("look front");
+        Club.Wait(0.6f);
+        Assert.Equal(PersonBehive.PersonMode.Hit, front.currentPersonMode);
+        Assert.Contains("Guest Hit, sound ouch", Club.Screen());
+        Assert.Equal(100, sneaky.HP);
+        Club.Wait(0.5f);
+
         Player player = Host.Find<Player>().Single();
         for (int hit = 1; hit <= 3; hit++)
         {
@@ -214,7 +225,7 @@ public class ClubTests : SceneTest
         Club.Wait(1.5f);
         Assert.Equal(new[] { "sound door creak", "mix door open", "Door DoorOpen", "sound happy music" }, Host.Played.SkipWhile(p => p != "sound door creak").Take(4));
         Club.Wait(2);
-        Assert.Contains("Door DoorClose", Host.Played);
+        Assert.Equal(new[] { "Door DoorClose", "mix door closed" }, Host.Played.SkipWhile(p => p != "Door DoorClose").Take(2));
 
         Host.Find<PartyManager>().Single().PartyScore = 0;
         Club.Wait(0.1f);

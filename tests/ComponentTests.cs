@@ -14,8 +14,10 @@ public class ComponentTests : SceneTest
         {
             GameObject g = Make("Guest");
             g.AddComponent<PersonManager>();
-            g.AddComponent<Animator>();
+            g.AddComponent<Animator>().events.Add(("Hit", "AnimationPlaySound", "Hit"));
+            g.AddComponent<AudioSource>();
             guest = Add<PersonBehive>(g, 1);
+            guest.HitSoundList = new[] { new AudioClip("ouch") };
             guest.StamInTheFaceMark = Make("Mark", g.transform);
             guest.IddleAnimationList = new[] { "Idle" };
             guest.UnpatientAnimationList = new[] { "TapFoot" };
@@ -36,6 +38,7 @@ public class ComponentTests : SceneTest
         weapon.transform.position = Vector3.zero;
         Run(0.1f);
         Assert.Equal("Hit", guest.GetComponent<Animator>().state);
+        Assert.Equal("ouch", guest.GetComponent<AudioSource>().clip.name);
         Run(2.1f);
         Assert.Equal(PersonBehive.PersonMode.Idle, guest.currentPersonMode);
     }

@@ -86,11 +86,18 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string state;
+        /// <summary>The stand-in's own terms: the events of each state's clip, a method name and a string or null; they are sent as the state starts.</summary>
+        public List<(string state, string method, string value)> events = new List<(string, string, string)>();
 
+        /// <summary>Each event of the state calls its method on the object's scripts, with the string or with nothing.</summary>
         public void Play(string stateName)
         {
             state = stateName;
             Host.Played.Add(name + " " + stateName);
+            foreach (var e in events.FindAll(e => e.state == stateName))
+            {
+                SendMessage(e.method, e.value);
+            }
         }
     }
 
