@@ -55,7 +55,7 @@ public class Bullet : MonoBehaviour
         GameObject explosion = GameObject.Instantiate(ShootEffectPrefab) as GameObject;
         explosion.transform.position = transform.position;
 
-        Destroy(gameObject, lifeTime);
+        Destroy(gameObject);
         Destroy(explosion.gameObject, 1);
     }
 }

@@ -71,6 +71,11 @@ public class DoorEnter : MonoBehaviour {
         PartyIsBadNow = true;
         PartyIsGoodNow = false;
     }
+    public void PartyIsNormal()
+    {
+        PartyIsGoodNow = false;
+        PartyIsBadNow = false;
+    }
 
     void OnTriggerEnter(Collider c)
     {

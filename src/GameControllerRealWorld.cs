@@ -36,7 +36,7 @@ public class GameControllerRealWorld : MonoBehaviour {
         // ResetGame hides every screen first, so only the start screen is visible after startup.
         ResetGame();
 
-        NotificationCenter.DefaultCenter.PostNotification(this, "GameComplete");
+        NotificationCenter.DefaultCenter.AddObserver(this, "GameComplete");
 
         NotificationCenter.DefaultCenter.AddObserver(this, "GameOver");
     }
@@ -108,6 +108,13 @@ public class GameControllerRealWorld : MonoBehaviour {
 
         ChangeToState(GameState.GameComplete);
 
+
+    }
+
+    void GameOver()
+    {
+
+        ChangeToState(GameState.GameOver);
 
     }
 

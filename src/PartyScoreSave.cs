@@ -31,6 +31,7 @@ public class PartyScoreSave : MonoBehaviour
 	
 	private void Awake()
 	{
+		defaultPartyScore = this;
 		// Needs a PartyManager on this object or a child, or Update will throw.
 		ThePartyManager = GetComponentInChildren<PartyManager>(); 
 		

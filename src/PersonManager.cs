@@ -109,8 +109,8 @@ public class PersonManager : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Turns around one waypoint back; at index 0 or below it is marked "Entrance" and removed on
-    /// its next arrival.
+    /// Turns around one waypoint back; below index 0 it is marked "Entrance" and removed on its
+    /// next arrival.
     /// </summary>
     void TurnBackNow()
     {
@@ -118,7 +118,7 @@ public class PersonManager : MonoBehaviour {
         speed = RunAwaySpeed;
         isStopping = false;
         SneakyPathID--;
-        if (SneakyPathID > 0)
+        if (SneakyPathID >= 0)
         {
             MoveTo((Vector3)SneakyPaths[SneakyPathID], -1);
         }

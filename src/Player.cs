@@ -257,18 +257,18 @@ public class Player : MonoBehaviour
 
     void Enter_AttackMode()
     {
+        counter = 0;
         WeaponAnimator.Play("Fire");
         SeeSneakypersonEffect.SetActive(true);
         currentSound = AttackSoundList[Random.Range(0, AttackSoundList.Length)];
         GetComponent<AudioSource>().clip = currentSound;
         GetComponent<AudioSource>().Play();
-        // The weapon appears one second after entering attack; if the mode ends sooner it may
-        // still show up afterwards.
+        // The weapon appears one second after entering attack, unless the mode ends sooner.
         Invoke("GenerateWeapon", 1);
     }
     void Update_AttackMode()
     {
-        // Shares counter with the battery timer; Exit_AttackMode resets it to 0.
+        // Shares counter with the battery timer; Enter and Exit_AttackMode reset it to 0.
         counter += Time.deltaTime;
         if (counter > TimeToDeactivateWeapon)
             ChangeToState(PlayerMode.Idle);
@@ -277,6 +277,7 @@ public class Player : MonoBehaviour
     {
         WeaponAnimator.Play("Idle");
         SeeSneakypersonEffect.SetActive(false);
+        CancelInvoke("GenerateWeapon");
         counter = 0;
         if (currentItemAtPlayerHands)
         {

@@ -110,12 +110,15 @@ public class ClubTests : SceneTest
         Club.Wait(0.2f);
         var guests = Line();
         var colours = guests.Select(Colours).ToList();
+        string body = Club.Screen().Split('\n').Single(l => l.StartsWith("Skeleton body:"));
         string seen = Club.Command("x");
         Assert.Contains("TerminatorView, CameraFilters", seen);
         Assert.Matches("front guest: skin #000000, body #000000/#000000/#000000/#000000;.*x-ray: skeleton; hidden_stuff [A-Z]", seen);
         Assert.Contains("Skeleton body: x-ray: skeleton, #000000/#000000/#000000/#000000", seen);
         Assert.All(guests, g => Assert.True(InXRay(g) && Colours(g).All(c => c.ToString() == "#000000")));
-        Assert.DoesNotContain("x-ray:", Club.Command("r"));
+        seen = Club.Command("r");
+        Assert.DoesNotContain("x-ray:", seen);
+        Assert.Contains(body, seen);
         Assert.Equal(colours, guests.Select(Colours));
 
         Player player = Host.Find<Player>().Single();
@@ -182,7 +185,17 @@ public class ClubTests : SceneTest
         Assert.Equal(100, sneaky.HP);
         Club.Wait(0.5f);
 
+        // Leaving the attack for the x-ray before the weapon shows keeps it away.
         Player player = Host.Find<Player>().Single();
+        Club.Command("look path");
+        Club.Wait(0.5f);
+        Club.Command("x");
+        Club.Wait(0.6f);
+        Club.Command("r");
+        Assert.DoesNotContain(player.WeaponList, w => w.activeSelf);
+        Assert.Equal(100, sneaky.HP);
+        Club.Command("look sky");
+
         for (int hit = 1; hit <= 3; hit++)
         {
             Assert.Contains("SeeSneakyEffect", Club.Command("look path"));
@@ -190,10 +203,10 @@ public class ClubTests : SceneTest
             Club.Wait(1.1f);
             Assert.Single(player.WeaponList, w => w.activeSelf);
             Assert.Equal(System.Math.Max(0, 100 - 35 * hit), sneaky.HP);
+            Assert.Equal(hit == 3, sneaky.GetComponent<Animator>().state == "RunAway");
             Club.Wait(0.5f);
             Club.Command("look sky");
         }
-        Assert.Equal("RunAway", sneaky.GetComponent<Animator>().state);
         Club.Wait(6);
         Assert.False(sneaky);
     }

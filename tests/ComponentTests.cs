@@ -104,12 +104,12 @@ public class ComponentTests : SceneTest
         Assert.Equal(GameControllerRealWorld.GameState.Gameplay, game.currentScreen);
         Assert.True(game.GameplayScene.activeSelf && !game.GameStartScene.activeSelf);
 
-        game.ChangeToState(GameControllerRealWorld.GameState.GameComplete);
+        NotificationCenter.DefaultCenter.PostNotification(null, "GameComplete");
         Assert.True(game.GameCompleteScene.activeSelf && !game.GameplayScene.activeSelf);
         Run(2.2f);
         Assert.Equal(GameControllerRealWorld.GameState.Gameplay, game.currentScreen);
 
-        game.ChangeToState(GameControllerRealWorld.GameState.GameOver);
+        NotificationCenter.DefaultCenter.PostNotification(null, "GameOver");
         Run(1);
         Assert.True(game.GameOverScene.activeSelf);
         Run(1.2f);
@@ -136,6 +136,7 @@ public class ComponentTests : SceneTest
         Run(0.1f);
 
         Assert.Equal("Ending", Host.loadedScene);
+        Assert.Equal(0.4f, PartyScoreSave.Default.PartyScore);
         Assert.Equal(0.4f, Assert.Single(Host.Find<PartyScoreSave>()).PartyScore);
     }
 
@@ -316,7 +317,7 @@ public class ComponentTests : SceneTest
     [Fact]
     public void AShotFliesRightHitsAndShowsItsEffectsForASecond()
     {
-        Bullet bullet = null;
+        Bullet bullet = null, stray = null;
         Host.Build(() =>
         {
             GameObject prefabs = Make("Prefabs");
@@ -324,14 +325,20 @@ public class ComponentTests : SceneTest
             GameObject shot = Make("Shot", prefabs.transform), hit = Make("Hit", prefabs.transform);
             shot.AddComponent<ParticleSystem>();
             hit.AddComponent<ParticleSystem>();
-            GameObject b = Make("Bullet");
-            b.transform.eulerAngles = new Vector3(0, 90, 0);
-            bullet = Add<Bullet>(b, 0.2f);
-            b.AddComponent<Rigidbody>();
-            bullet.MovementSpeed = 10;
-            bullet.lifeTime = 3;
-            bullet.ShootEffectPrefab = shot;
-            bullet.HitTargetPrefab = hit;
+            Bullet Fire(float x, float yaw)
+            {
+                GameObject b = Make("Bullet", x: x);
+                b.transform.eulerAngles = new Vector3(0, yaw, 0);
+                Bullet fired = Add<Bullet>(b, 0.2f);
+                b.AddComponent<Rigidbody>();
+                fired.MovementSpeed = 10;
+                fired.lifeTime = 3;
+                fired.ShootEffectPrefab = shot;
+                fired.HitTargetPrefab = hit;
+                return fired;
+            }
+            bullet = Fire(0, 90);
+            stray = Fire(5, -90);
             Add<Rigidbody>(Make("Wall", z: -5), 1);
         });
         Run(0.2f);
@@ -339,11 +346,12 @@ public class ComponentTests : SceneTest
         Assert.Equal(0, bullet.transform.position.x, 3);
         Run(0.4f);
         Assert.Equal(2, Host.Find<ParticleSystem>().Count);
+        Assert.False(bullet);
         Run(1.1f);
         Assert.Empty(Host.Find<ParticleSystem>());
-        Assert.True(bullet);
+        Assert.True(stray);
         Run(2);
-        Assert.False(bullet);
+        Assert.False(stray);
     }
 
     [Fact]

@@ -232,6 +232,8 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
 
+        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.b == this && i.method == methodName);
+
         public void StartCoroutine(IEnumerator routine) => Host.Resume(this, routine);
 
         public static void print(object message) => Console.Error.WriteLine(message);
