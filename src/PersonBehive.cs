@@ -149,7 +149,7 @@ public class PersonBehive : MonoBehaviour
 		switch (currentPersonMode)
 		{
 		case PersonMode.Idle:
-			Update_IddleMode();
+			Update_IdleMode();
 			break;
 		case PersonMode.Leave:
 			Update_LeaveMode();
@@ -158,7 +158,7 @@ public class PersonBehive : MonoBehaviour
 			Update_HitMode();
 			break;
 		case PersonMode.Stamped:
-			Update__StampedMode();
+			Update_StampedMode();
 			break;
 		case PersonMode.Walk:
 			Update_WalkMode();
@@ -168,9 +168,9 @@ public class PersonBehive : MonoBehaviour
 	
 	
 	
-	#region IDDLE MODE
+	#region IDLE MODE
 	
-	private void Enter_IddleMode()
+	private void Enter_IdleMode()
 	{
 		// Rate per frame, not per second: from 0.00001 to 0.0001.
 		PatienceLostBySecond = 0.001f * Random.Range(1f,10f) / 100f;
@@ -192,7 +192,7 @@ public class PersonBehive : MonoBehaviour
 
 
 	}
-	private void Update_IddleMode()
+	private void Update_IdleMode()
 	{
 		// Drops per frame, so the rate depends on frame rate.
 		Patience -= PatienceLostBySecond;
@@ -208,7 +208,7 @@ public class PersonBehive : MonoBehaviour
 			PersonIsUnpatient = true;
 		}
 	}
-	private void Exit_IddleMode()
+	private void Exit_IdleMode()
 	{
 		// Leaving idle fully restores patience.
 		Patience = 1;
@@ -296,10 +296,10 @@ public class PersonBehive : MonoBehaviour
 	#endregion
 	
 	
-	#region _Stamped MODE
+	#region STAMPED MODE
 	
 
-	private void Enter__StampedMode()
+	private void Enter_StampedMode()
 	{
 		GetComponent<Animator>().Play("Stamped");
 	}
@@ -307,7 +307,7 @@ public class PersonBehive : MonoBehaviour
 
 	
 	
-	private void Update__StampedMode()
+	private void Update_StampedMode()
 	{
 		
 		counter += Time.deltaTime;
@@ -327,7 +327,7 @@ public class PersonBehive : MonoBehaviour
 		}
 
 	}
-	private void Exit__StampedMode()
+	private void Exit_StampedMode()
 	{
 
 	}
@@ -340,7 +340,7 @@ public class PersonBehive : MonoBehaviour
 		switch(currentPersonMode)
 		{
 		case PersonMode.Idle:
-			Exit_IddleMode();
+			Exit_IdleMode();
 			break;
 		case PersonMode.Hit:
 			Exit_HitMode();
@@ -349,7 +349,7 @@ public class PersonBehive : MonoBehaviour
 			Exit_LeaveMode();
 			break;
 		case PersonMode.Stamped:
-			Exit__StampedMode();
+			Exit_StampedMode();
 			break;
 		case PersonMode.Walk:
 			Exit_WalkMode();
@@ -363,7 +363,7 @@ public class PersonBehive : MonoBehaviour
 		switch(currentPersonMode)
 		{
 		case PersonMode.Idle:
-			Enter_IddleMode();
+			Enter_IdleMode();
 			break;
 		case PersonMode.Hit:
 			Enter_HitMode();
@@ -372,7 +372,7 @@ public class PersonBehive : MonoBehaviour
 			Enter_LeaveMode();
 			break;
 		case PersonMode.Stamped:
-			Enter__StampedMode();
+			Enter_StampedMode();
 			break;
 		case PersonMode.Walk:
 			Enter_WalkMode();

@@ -41,7 +41,7 @@ public class Player : MonoBehaviour
     float counter;
     public float EnergyUseBy10Second = 0.01f;
     public float TimeToDeactivateWeapon;
-    private float PlayerSocre = 0;
+    private float PlayerScore = 0;
     public AudioClip StampSound;
     public AudioClip[] AttackSoundList;
     public AudioClip[] SayNoSoundList;
@@ -186,13 +186,13 @@ public class Player : MonoBehaviour
         switch (currentPlayerMode)
         {
             case PlayerMode.Idle:
-                Update_IddleMode();
+                Update_IdleMode();
                 break;
             case PlayerMode.SayYes:
                 Update_SayYesMode();
                 break;
             case PlayerMode.SayNo:
-                Update__SayNoMode();
+                Update_SayNoMode();
                 break;
             case PlayerMode.Attack:
                 Update_AttackMode();
@@ -203,15 +203,15 @@ public class Player : MonoBehaviour
         }
     }
 
-    void Enter_Iddle()
+    void Enter_Idle()
     {
         PlayerAnimator.GetComponent<Animator>().Play("Player_Idle");
     }
-    void Update_IddleMode()
+    void Update_IdleMode()
     {
         
     }
-    void Exit_Iddle()
+    void Exit_Idle()
     {
     }
 
@@ -248,7 +248,7 @@ public class Player : MonoBehaviour
         GetComponent<AudioSource>().Play();
         PlayerAnimator.GetComponent<Animator>().Play("SayNo");
     }
-    void Update__SayNoMode()
+    void Update_SayNoMode()
     {
     }
     void Exit_SayNoMode()
@@ -375,7 +375,7 @@ public class Player : MonoBehaviour
         switch (currentPlayerMode)
         {
             case PlayerMode.Idle:
-                Exit_Iddle();
+                Exit_Idle();
                 break;
             case PlayerMode.SayYes:
                 Exit_SayYesMode();
@@ -396,7 +396,7 @@ public class Player : MonoBehaviour
         switch (currentPlayerMode)
         {
             case PlayerMode.Idle:
-                Enter_Iddle();
+                Enter_Idle();
                 break;
             case PlayerMode.SayYes:
                 Enter_SayYesMode();
