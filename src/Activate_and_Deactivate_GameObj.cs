@@ -7,7 +7,7 @@ public class Activate_and_Deactivate_GameObj : MonoBehaviour {
     public bool HasTimeToDeactivate;
     public float TimeToActivatemyself;
     float counter;
-    bool FunctionWasCall;
+    bool FunctionWasCalled;
 	// Use this for initialization
 	void Start () {
 	
@@ -18,7 +18,7 @@ public class Activate_and_Deactivate_GameObj : MonoBehaviour {
         // Activation runs before deactivation, so an object in both lists ends up inactive.
         ActivateObj();
         DeactivateObj();
-        FunctionWasCall = true;
+        FunctionWasCalled = true;
     }
 
     private void DeactivateObj()
@@ -52,9 +52,9 @@ public class Activate_and_Deactivate_GameObj : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         counter += Time.deltaTime;
-        // FunctionWasCall is never cleared, so the timed swap fires at most once, even across
+        // FunctionWasCalled is never cleared, so the timed swap fires at most once, even across
         // re-enables.
-        if (counter > TimeToActivatemyself && FunctionWasCall == false)
+        if (counter > TimeToActivatemyself && FunctionWasCalled == false)
         {
             ActivateAndDeactivate();
         }

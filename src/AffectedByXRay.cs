@@ -10,7 +10,7 @@ public class AffectedByXRay : MonoBehaviour {
     bool inSkeletonView;
 
     Shader DefaultSkeletonShader;
-    Shader ActiveSkeeltonShader;
+    Shader ActiveSkeletonShader;
     Material[] MaterialList;
     Color[] BodyMats = new Color[4];
 
@@ -23,7 +23,7 @@ public class AffectedByXRay : MonoBehaviour {
         NotificationCenter.DefaultCenter.AddObserver(this, "XRaySwich");
         //Find all the shaders
         DefaultSkeletonShader = Shader.Find("Legacy Shaders/Transparent/Cutout/Diffuse");
-        ActiveSkeeltonShader = Shader.Find("Toon/Basic");
+        ActiveSkeletonShader = Shader.Find("Toon/Basic");
         //Material 0 is the skeleton, 1 to 4 the body, whose colours come back after the x-ray
         MaterialList = GetComponent<Renderer>().materials;
         for (int i = 0; i < 4; i++)
@@ -75,7 +75,7 @@ public class AffectedByXRay : MonoBehaviour {
        {
            // Slot 0 is the skeleton: alpha 1 with the toon shader shows it, alpha 0 under cutout
            // hides it.
-           MaterialList[0].shader = ActiveSkeeltonShader;
+           MaterialList[0].shader = ActiveSkeletonShader;
            MaterialList[0].color = new Color(MaterialList[0].color.r, MaterialList[0].color.g, MaterialList[0].color.b, 1);
        }
        else

@@ -6,10 +6,10 @@ public class DeactivateMySelf : MonoBehaviour {
     private void OnEnable()
     {
         // Each enable schedules one deactivation TimeToDeactivate seconds later.
-        Invoke("DeactivateMyselv",TimeToDeactivate );
+        Invoke("DeactivateMyself",TimeToDeactivate );
     }
 
-    void DeactivateMyselv()
+    void DeactivateMyself()
     {
         gameObject.SetActive(false);
     }

@@ -20,7 +20,7 @@ public class PartyScoreSave : MonoBehaviour
 			if(!defaultPartyScore)
 			{
 				
-				GameObject _object = new GameObject("Default Notification Center");
+				GameObject _object = new GameObject("Default Party Score Save");
 				
 				defaultPartyScore = _object.AddComponent<PartyScoreSave>();
 				

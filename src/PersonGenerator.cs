@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class PersonGenerator : MonoBehaviour
 {
 
-    //------ Skelton View -------//
+    //------ Skeleton View -------//
     GameObject PersonBody;
     GameObject HatStorage;
     bool inSkeletonView;
@@ -17,7 +17,7 @@ public class PersonGenerator : MonoBehaviour
     public GameObject Face;
     bool HeadsetIsDeadBattery = false;
     Shader DefaultSkeletonShader;
-    Shader ActiveSkeeltonShader;
+    Shader ActiveSkeletonShader;
     List<GameObject> ClothesObjects = new List<GameObject>();
     List<GameObject> NormalClothesObjects = new List<GameObject>();
     Color[] BodyMats = new Color[4];
@@ -34,11 +34,11 @@ public class PersonGenerator : MonoBehaviour
     List<GameObject> ListOfGoodItems = new List<GameObject>();
     void Start()
     {
-        //------ Skelton View -------//
+        //------ Skeleton View -------//
         NotificationCenter.DefaultCenter.AddObserver(this, "HeadsetIsDead");
         NotificationCenter.DefaultCenter.AddObserver(this, "XRaySwich");
         DefaultSkeletonShader = Shader.Find("Legacy Shaders/Transparent/Cutout/Diffuse");
-        ActiveSkeeltonShader = Shader.Find("Toon/Basic");
+        ActiveSkeletonShader = Shader.Find("Toon/Basic");
  
         
         ReGeneratePerson();
@@ -136,12 +136,12 @@ public class PersonGenerator : MonoBehaviour
         GameObject ClothesStorage = transform.FindChild("Clothes").gameObject;
         for (int i = 0; i < ClothesStorage.transform.childCount; i++)
         {
-            int difficultlyOffSet = 0;
+            int difficultyOffSet = 0;
             if (ClothesStorage.transform.GetChild(i).name == "visible_stuff")
-                difficultlyOffSet = ChanceOfBadItemVisible;
+                difficultyOffSet = ChanceOfBadItemVisible;
             // R below 0 means the slot stays empty; only "visible_stuff" uses a negative offset,
             // so other slots are always filled.
-            int R = Random.Range(difficultlyOffSet, ClothesStorage.transform.GetChild(i).childCount);
+            int R = Random.Range(difficultyOffSet, ClothesStorage.transform.GetChild(i).childCount);
             if (R >= 0)
             {
                 if (ClothesStorage.transform.GetChild(i).name == "visible_stuff")
@@ -290,7 +290,7 @@ public class PersonGenerator : MonoBehaviour
         {
             // Material 0 turns opaque in the x-ray and fully transparent (alpha 0) in the normal
             // view.
-            PersonMats[0].shader = ActiveSkeeltonShader;
+            PersonMats[0].shader = ActiveSkeletonShader;
             PersonMats[0].color = new Color(PersonMats[0].color.r, PersonMats[0].color.g, PersonMats[0].color.b, 1);
         }
         else
@@ -301,27 +301,27 @@ public class PersonGenerator : MonoBehaviour
         //------ Bad items ------//
         for (int i = 0; i < ListOfBadItems.Count; i++)
         {
-            Color MyTemoColor = ListOfBadItems[i].GetComponent<Renderer>().material.color;
+            Color MyTempColor = ListOfBadItems[i].GetComponent<Renderer>().material.color;
             if (inSkeletonView)
             {
-                ListOfBadItems[i].GetComponent<Renderer>().material.color = new Color(MyTemoColor.r, MyTemoColor.g, MyTemoColor.b, 1);
+                ListOfBadItems[i].GetComponent<Renderer>().material.color = new Color(MyTempColor.r, MyTempColor.g, MyTempColor.b, 1);
             }
             else
             {
-                ListOfBadItems[i].GetComponent<Renderer>().material.color = new Color(MyTemoColor.r, MyTemoColor.g, MyTemoColor.b, 0);
+                ListOfBadItems[i].GetComponent<Renderer>().material.color = new Color(MyTempColor.r, MyTempColor.g, MyTempColor.b, 0);
             }
         }
         //------ Good items ------//
         for (int i = 0; i < ListOfGoodItems.Count; i++)
         {
-            Color MyTemoColor = ListOfGoodItems[i].GetComponent<Renderer>().material.color;
+            Color MyTempColor = ListOfGoodItems[i].GetComponent<Renderer>().material.color;
             if (inSkeletonView)
             {
-                ListOfGoodItems[i].GetComponent<Renderer>().material.color = new Color(MyTemoColor.r, MyTemoColor.g, MyTemoColor.b, 1);
+                ListOfGoodItems[i].GetComponent<Renderer>().material.color = new Color(MyTempColor.r, MyTempColor.g, MyTempColor.b, 1);
             }
             else
             {
-                ListOfGoodItems[i].GetComponent<Renderer>().material.color = new Color(MyTemoColor.r, MyTemoColor.g, MyTemoColor.b, 0);
+                ListOfGoodItems[i].GetComponent<Renderer>().material.color = new Color(MyTempColor.r, MyTempColor.g, MyTempColor.b, 0);
             }
         }
 

@@ -137,7 +137,7 @@ public class PersonManager : MonoBehaviour {
         toggleStop = false;
         GetComponent<Animator>().Play("Walk");
     }
-    void SneakyStoped()
+    void SneakyStopped()
     {
         GetComponent<Animator>().Play("Stop");
     }
@@ -157,7 +157,7 @@ public class PersonManager : MonoBehaviour {
         {
             if (isStopping && personType == PersonType.Sneaky)
             {
-                SneakyStoped();
+                SneakyStopped();
                 toggleStop = true;
                 StartCoroutine(SneakyUnStop(HowLongItStopsFor));
             }
