@@ -66,8 +66,6 @@ public class AffectedByXRay : MonoBehaviour {
 
     private void SkeletonViewToggle()
     {
-       float opa =  inSkeletonView ? 1 : 0;
-       float bodyOpa = inSkeletonView ? .1f : 1;
 
 
        //If the skeleton is to be active

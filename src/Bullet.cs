@@ -33,7 +33,7 @@ public class Bullet : MonoBehaviour
         GameObject InstantEffect = GameObject.Instantiate(HitTargetPrefab) as GameObject;
         InstantEffect.transform.position = transform.position;
 
-        Destroy(InstantEffect.gameObject, 1);
+        Destroy(InstantEffect, 1);
     }
 
     void OnTriggerEnter(Collider c)
@@ -46,7 +46,7 @@ public class Bullet : MonoBehaviour
         GameObject InstantEffect = GameObject.Instantiate(HitTargetPrefab) as GameObject;
         InstantEffect.transform.position = transform.position;
 
-        Destroy(InstantEffect.gameObject, 1);
+        Destroy(InstantEffect, 1);
     }
 
     void Explode(Transform hitObject)
@@ -56,6 +56,6 @@ public class Bullet : MonoBehaviour
         explosion.transform.position = transform.position;
 
         Destroy(gameObject);
-        Destroy(explosion.gameObject, 1);
+        Destroy(explosion, 1);
     }
 }

@@ -15,34 +15,34 @@ public class LinePointGizmo : MonoBehaviour {
             if(i == 0)
             {
                 Gizmos.color = Color.green;
-                Gizmos.DrawCube(transform.GetChild(i).transform.position, new Vector3(.5f, .5f, .5f));
+                Gizmos.DrawCube(transform.GetChild(i).position, new Vector3(.5f, .5f, .5f));
             }
             else if(i == transform.childCount-3)
             {
                 Gizmos.color = Color.red;
-                Gizmos.DrawLine(transform.GetChild(i).transform.position, transform.GetChild(i - 1).transform.position);
-                Gizmos.DrawCube(transform.GetChild(i).transform.position, new Vector3(.5f, .5f, .5f));
+                Gizmos.DrawLine(transform.GetChild(i).position, transform.GetChild(i - 1).position);
+                Gizmos.DrawCube(transform.GetChild(i).position, new Vector3(.5f, .5f, .5f));
             }
             else if(transform.GetChild(i).name == "Exit")
             {
 
 
                 // Exit and Entrance connect back to the first child, not to the previous point.
-                Gizmos.DrawLine(transform.GetChild(i).transform.position, transform.GetChild(0).transform.position);
+                Gizmos.DrawLine(transform.GetChild(i).position, transform.GetChild(0).position);
                 Gizmos.color = Color.red;
-                Gizmos.DrawCube(transform.GetChild(i).transform.position, new Vector3(.8f, .8f, .8f));
+                Gizmos.DrawCube(transform.GetChild(i).position, new Vector3(.8f, .8f, .8f));
             }
             else if (transform.GetChild(i).name == "Entrance")
             {
                 Gizmos.color = Color.green;
-                Gizmos.DrawLine(transform.GetChild(i).transform.position, transform.GetChild(0).transform.position);
-                Gizmos.DrawCube(transform.GetChild(i).transform.position, new Vector3(.8f, .8f, .8f));
+                Gizmos.DrawLine(transform.GetChild(i).position, transform.GetChild(0).position);
+                Gizmos.DrawCube(transform.GetChild(i).position, new Vector3(.8f, .8f, .8f));
             }
             else
             {
-                Gizmos.DrawLine(transform.GetChild(i).transform.position, transform.GetChild(i - 1).transform.position);
+                Gizmos.DrawLine(transform.GetChild(i).position, transform.GetChild(i - 1).position);
                 Gizmos.color = Color.yellow;
-                Gizmos.DrawCube(transform.GetChild(i).transform.position, new Vector3(.3f, .3f, .3f));
+                Gizmos.DrawCube(transform.GetChild(i).position, new Vector3(.3f, .3f, .3f));
             
             }
         }

@@ -19,7 +19,7 @@ public class MoveToAPoint : MonoBehaviour {
 
         // Vector3 equality is approximate, so the move stops once it is close enough; after that
         // it never resumes, even if the target moves.
-        if(transform.position == target.transform.position)
+        if(transform.position == target.position)
         {
             Stop = true;
         }

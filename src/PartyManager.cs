@@ -362,7 +362,7 @@ public class PartyManager : MonoBehaviour
 		{
 			NotificationCenter.DefaultCenter.PostNotification(this,"PartyIsEnding");
 			PartyIsEndingEffect.SetActive(true);
-			Clock.GetComponent<Image>().color = Color.red;
+			Clock.color = Color.red;
 		}
 		
 		if(ClockCounter >= 1)

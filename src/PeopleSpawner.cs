@@ -17,8 +17,8 @@ public class PeopleSpawner : MonoBehaviour
 	void Start () 
 	{
 		// Requires at least two child transforms as the ends of the path.
-		Vector3 Path0Position = transform.GetChild(0).transform.position;
-		Vector3 Path1Position = transform.GetChild(1).transform.position;
+		Vector3 Path0Position = transform.GetChild(0).position;
+		Vector3 Path1Position = transform.GetChild(1).position;
 		
 		for(int i = 0; i < AmountOfPeopleToSpawn ; i++)
 		{

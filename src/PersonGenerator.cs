@@ -177,7 +177,7 @@ public class PersonGenerator : MonoBehaviour
     {
         for (int i = 0; i < Face.transform.childCount; i++)
         {
-            Transform NowStorage = Face.transform.GetChild(i).transform;
+            Transform NowStorage = Face.transform.GetChild(i);
             int R = Random.Range(0, NowStorage.childCount);
             NowStorage.GetChild(R).gameObject.SetActive(true);
             // Face parts go into ClothesObjects so RemoveClothing hides them with the clothes on
@@ -246,9 +246,6 @@ public class PersonGenerator : MonoBehaviour
     { 
         //-------- all body material --------//
         SkinnedMeshRenderer[] allbody = transform.FindChild("Clothes").GetComponentsInChildren<SkinnedMeshRenderer>();
-        // R and R2 are computed but not read below.
-        float R = (inSkeletonView) ? 1f : 0f;
-        float R2 = (inSkeletonView) ? 0.1f : 1f;
         // Only the colours of the last pass into x-ray are kept, so a person made anew during the
         // x-ray gets its own colours back.
         if (inSkeletonView)

@@ -158,7 +158,7 @@ public class Player : MonoBehaviour
     void GenerateWeapon()
     {
         SeeSneakypersonEffect.SetActive(false);
-        PlayerAnimator.GetComponent<Animator>().Play("Attack");
+        PlayerAnimator.Play("Attack");
         currentItemAtPlayerHands = WeaponList[Random.Range(0, WeaponList.Length)];
         currentItemAtPlayerHands.SetActive(true);
     }
@@ -205,7 +205,7 @@ public class Player : MonoBehaviour
 
     void Enter_Idle()
     {
-        PlayerAnimator.GetComponent<Animator>().Play("Player_Idle");
+        PlayerAnimator.Play("Player_Idle");
     }
     void Update_IdleMode()
     {
@@ -220,7 +220,7 @@ public class Player : MonoBehaviour
         currentSound = SayYesSoundList[Random.Range(0, SayYesSoundList.Length)];
         GetComponent<AudioSource>().clip = currentSound;
         GetComponent<AudioSource>().Play();
-        PlayerAnimator.GetComponent<Animator>().Play("SayYes");
+        PlayerAnimator.Play("SayYes");
         SayYesItem.SetActive(true);
     }
 
@@ -246,7 +246,7 @@ public class Player : MonoBehaviour
         currentSound = SayNoSoundList[Random.Range(0, SayNoSoundList.Length)];
         GetComponent<AudioSource>().clip = currentSound;
         GetComponent<AudioSource>().Play();
-        PlayerAnimator.GetComponent<Animator>().Play("SayNo");
+        PlayerAnimator.Play("SayNo");
     }
     void Update_SayNoMode()
     {
@@ -287,7 +287,7 @@ public class Player : MonoBehaviour
 
     void Enter_TerminatorMode()
     {
-        PlayerAnimator.GetComponent<Animator>().Play("TurnOnTerminator");
+        PlayerAnimator.Play("TurnOnTerminator");
         NotificationCenter.DefaultCenter.PostNotification(this, "PlayerActivateTerminator");
         // Turns x-ray on for persons via XRaySwich, which must pair with the XRaySwich sent on
         // exit so the view toggles back.
@@ -340,7 +340,7 @@ public class Player : MonoBehaviour
             if (HeadsetBattery < 0.3)
             {
                 LowBatteryIcon.SetActive(true);
-                HeadsetBatteryImage.GetComponent<UnityEngine.UI.Image>().color = Color.red;
+                HeadsetBatteryImage.color = Color.red;
             }
             // Below zero the battery clamps to 0 and the view closes; the dead state is only set
             // on the next entry.
