@@ -13,7 +13,7 @@ public class MoveToAPoint : MonoBehaviour {
         
         if(Stop == false)
         {
-            Vector3 targetPosition = target.TransformPoint(new Vector3(0, 0, 0));
+            Vector3 targetPosition = target.TransformPoint(Vector3.zero);
             transform.position = Vector3.SmoothDamp(transform.position, targetPosition, ref velocity, smoothTime);
         }
 

@@ -36,7 +36,7 @@ public class PersonManager : MonoBehaviour {
 	[HideInInspector]
 	public Vector3[] Paths = new Vector3[2];
 	[HideInInspector]
-	public System.Collections.ArrayList SneakyPaths = new System.Collections.ArrayList();
+	public ArrayList SneakyPaths = new ArrayList();
 	/// <summary>
 	/// Starts at 1, so SneakyPaths must hold at least two points when Start runs.
 	/// </summary>

@@ -114,11 +114,11 @@ public class Player : MonoBehaviour
     }
     public void Person_Leave()
     {
-        ChangeToState(Player.PlayerMode.Idle);
+        ChangeToState(PlayerMode.Idle);
     }
     public void PlayerGoIdle()
     {
-        ChangeToState(Player.PlayerMode.Idle);
+        ChangeToState(PlayerMode.Idle);
     }
     public void PlayerSeeSneakyPerson()
     {
